@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using IronPython.Compiler;
+using Microsoft.Scripting;
+using Microsoft.Scripting.Hosting;
 using Rhino;
 
 namespace RhinoPython
@@ -10,26 +14,57 @@ namespace RhinoPython
   /// </summary>
   class PythonScriptScope
   {
+    List<string> m_search_paths;
+    RhinoDoc m_doc;
+
     public Action<string> Output { get; set; }
 
+    /// <summary>
+    /// The folders the scripts of this scope import from (sys.path while they run).
+    /// </summary>
     public void SetSearchPaths(IEnumerable<string> paths)
     {
-      throw new NotImplementedException();
+      m_search_paths = new List<string>(paths);
     }
 
     public void SetupScriptContext(RhinoDoc doc)
     {
-      throw new NotImplementedException();
+      m_doc = doc;
     }
 
+    /// <summary>
+    /// Runs the file as the main module (__name__ is "__main__"), under its full path: tracebacks
+    /// and the debugger's frames name that path.
+    /// </summary>
     public void ExecuteFile(string path)
     {
-      throw new NotImplementedException();
+      var engine = BeginRun();
+      var options = (PythonCompilerOptions)engine.GetCompilerOptions();
+      options.ModuleName = "__main__";
+      var source = engine.CreateScriptSourceFromFile(Path.GetFullPath(path));
+      source.Compile(options).Execute(engine.CreateScope());
     }
 
+    /// <summary>
+    /// Runs code as the main module (__name__ is "__main__"); tracebacks name it "&lt;string&gt;".
+    /// </summary>
     public void ExecuteScript(string code)
     {
-      throw new NotImplementedException();
+      var engine = BeginRun();
+      var scope = engine.CreateScope();
+      scope.SetVariable("__name__", "__main__");
+      engine.CreateScriptSourceFromString(code, SourceCodeKind.Statements).Execute(scope);
+    }
+
+    /// <summary>
+    /// Every run starts in a fresh module on the current engine (a reset may have replaced it),
+    /// with this scope's search paths and output.
+    /// </summary>
+    ScriptEngine BeginRun()
+    {
+      Host.SetupScriptContext(m_doc, null, m_search_paths, 1);
+      Host.SetOutput(Output);
+      return Host.Engine;
     }
 
     /// <summary>
@@ -37,7 +72,7 @@ namespace RhinoPython
     /// </summary>
     public static string GetStackTrace(Exception ex)
     {
-      throw new NotImplementedException();
+      return Host.Engine.GetService<ExceptionOperations>().FormatException(ex);
     }
   }
 }
