@@ -9,7 +9,9 @@ namespace RhinoDLR_Python
   using Rhino;
 
   using Ripe.SharpDev;
+  using Ripe.SharpDev.CodeComplete;
   using ScriptEditor.Model;
+  using ScriptEditor.Controls;
   using ICSharpCode.TextEditor;
   using ICSharpCode.TextEditor.Document;
   using System.Drawing;
