@@ -9,7 +9,8 @@ using Rhino;
 using Rhino.PlugIns;
 using Xunit;
 
-// WinForms wants one thread: tests run one at a time, on one worker thread.
+// WinForms wants one thread: tests run one at a time on one worker thread (keep them synchronous:
+// an await may resume on another thread).
 [assembly: CollectionBehavior(DisableTestParallelization = true, MaxParallelThreads = 1)]
 
 static class Host
