@@ -10,6 +10,7 @@ namespace Rhino.UI
   public enum ShowMessageButton
   {
     OK = 0,
+    YesNoCancel = 3,
     YesNo = 4
   }
 
