@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using Rhino;
 using Rhino.Runtime;
 using Rhino.Commands;
-using Rhino.DocObjects;
-using Rhino.Geometry;
 using Rhino.UI;
 using Rhino.Input;
 using Rhino.Input.Custom;

@@ -16,7 +16,6 @@ using Rhino.Runtime.Code.Execution;
 using Rhino.Runtime.Code.Languages;
 using Rhino.Runtime.Code.Storage;
 using Rhino.UI;
-using Rhino.UI.Controls;
 using Microsoft.Scripting.Hosting;
 #pragma warning disable CS0618 // Type or member is obsolete
 
