@@ -78,7 +78,7 @@ namespace ICSharpCode.TextEditor.Document
 
   public class TextWord
   {
-    public TextWord(string word)
+    internal TextWord(string word)
     {
       Word = word;
     }

@@ -35,6 +35,10 @@ namespace ICSharpCode.TextEditor.Document
   {
     readonly List<TextMarker> m_markers = new List<TextMarker>();
 
+    internal MarkerStrategy()
+    {
+    }
+
     internal event EventHandler Changed;
     internal List<TextMarker> Markers { get { return m_markers; } }
 
