@@ -6,7 +6,8 @@ namespace RhinoDLR_Python
 {
   /// <summary>
   /// The options dialog (the editor's Tools > Options and "options" at the interactive prompt):
-  /// the search paths, the editor font and tabs-to-spaces. OK stores them; Cancel drops them.
+  /// the search paths, the editor font and tabs-to-spaces. OK stores them (the font only when
+  /// another was chosen); Cancel drops them.
   /// </summary>
   class OptionsForm : Form
   {
@@ -24,7 +25,8 @@ namespace RhinoDLR_Python
           var paths = new string[form.m_search_paths.Items.Count];
           form.m_search_paths.Items.CopyTo(paths, 0);
           IronPythonPlugIn.thePlugIn.SearchPaths = paths;
-          ScriptForm.EditorFont = form.m_font;
+          if (!form.m_font.Equals(ScriptForm.EditorFont))
+            ScriptForm.EditorFont = form.m_font;
           ScriptForm.ConvertTabsToSpaces = form.m_convert_tabs.Checked;
         }
       }
