@@ -1,25 +1,16 @@
 namespace RhinoDLR_Python.Properties
 {
   /// <summary>
-  /// The plug-in's Properties/Resources.resx, as the designer reads it.
+  /// The plug-in's resources that the designer code reads.
   /// </summary>
-  internal class Resources
+  internal static class Resources
   {
-    private static System.Resources.ResourceManager m_resource_manager;
-
-    internal static System.Resources.ResourceManager ResourceManager
-    {
-      get
-      {
-        if (m_resource_manager == null)
-          m_resource_manager = new System.Resources.ResourceManager("RhinoDLR_Python.Properties.Resources", typeof(Resources).Assembly);
-        return m_resource_manager;
-      }
-    }
+    private static readonly System.Resources.ResourceManager m_resources =
+      new System.Resources.ResourceManager("RhinoDLR_Python.Properties.Resources", typeof(Resources).Assembly);
 
     internal static System.Drawing.Bitmap Image
     {
-      get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Image"); }
+      get { return (System.Drawing.Bitmap)m_resources.GetObject("Image"); }
     }
   }
 }
