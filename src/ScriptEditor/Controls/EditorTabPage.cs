@@ -23,6 +23,8 @@ namespace ScriptEditor.Controls
     private readonly Action<string> m_help_callback;
     // The character typed last, until the document takes it in.
     private char m_typed_char;
+    // The line (0-based) where the debugger stopped, or -1.
+    private int m_active_line = -1;
 
     public EditorTabPage(ScriptDocument document, Action<string> helpCallback)
     {
@@ -32,8 +34,7 @@ namespace ScriptEditor.Controls
       m_editor = new TextEditorControl();
       m_editor.Dock = DockStyle.Fill;
       m_editor.Text = document.SourceCode;
-      foreach (var line in document.GetBreakPointLines())
-        AddLineMarker(line - 1, Color.Red, BreakPointTag);
+      ShowBreakPoints();
       SearchProvider = new FindReplace.SearchProvider();
 
       var text_area = m_editor.ActiveTextAreaControl.TextArea;
@@ -119,24 +120,20 @@ namespace ScriptEditor.Controls
     /// </summary>
     public void SetActiveBreakPoint(int line)
     {
-      Document.MarkerStrategy.RemoveAll(marker => marker.Tag == ActiveLineTag);
-      if (line >= 0) AddLineMarker(line, Color.Yellow, ActiveLineTag);
+      m_active_line = line;
+      ShowBreakPoints();
     }
 
+    // The markers of the document's breakpoints and, over them, of the active line.
     private void ShowBreakPoints()
     {
       var text_area = ActiveTextAreaControl.TextArea;
       text_area.BeginUpdate();
-      Document.MarkerStrategy.RemoveAll(marker => marker.Tag == BreakPointTag);
+      Document.MarkerStrategy.RemoveAll(marker => marker.Tag == BreakPointTag || marker.Tag == ActiveLineTag);
       foreach (var line in m_document.GetBreakPointLines())
         AddLineMarker(line - 1, Color.Red, BreakPointTag);
-      // The active line stays on top of a breakpoint.
-      var active = Document.MarkerStrategy.GetMarkers(0, Document.TextLength + 1).Find(marker => marker.Tag == ActiveLineTag);
-      if (active != null)
-      {
-        Document.MarkerStrategy.RemoveMarker(active);
-        Document.MarkerStrategy.AddMarker(active);
-      }
+      if (m_active_line >= 0)
+        AddLineMarker(m_active_line, Color.Yellow, ActiveLineTag);
       text_area.EndUpdate();
     }
 
