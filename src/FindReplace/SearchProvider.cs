@@ -164,7 +164,7 @@ namespace FindReplace
             if (area.SelectionManager.HasSomethingSelected) {
                 var selection = area.SelectionManager.SelectionCollection[0];
                 start = selection.Offset;
-                end = selection.EndOffset;
+                end = selection.Offset + selection.Length;
             } else {
                 start = end = area.Caret.Offset;
             }
@@ -184,14 +184,13 @@ namespace FindReplace
             }
         }
 
+        /// <summary>
+        /// Selects the range; the editor scrolls to it.
+        /// </summary>
         private void Select(int offset, int length)
         {
-            var area = Editor.ActiveTextAreaControl;
             var document = Editor.Document;
-            var end = document.OffsetToPosition(offset + length);
-            area.Caret.Position = end;
-            area.SelectionManager.SetSelection(document.OffsetToPosition(offset), end);
-            area.ScrollToCaret();
+            Editor.ActiveTextAreaControl.SelectionManager.SetSelection(document.OffsetToPosition(offset), document.OffsetToPosition(offset + length));
         }
 
         private void SetCaret(int offset)
