@@ -1457,11 +1457,13 @@ namespace RhinoDLR_Python
 
       strLine = strLine.Trim();
       int nLineNumber = 0;
-      int nEndOfLineDesc = strLine.IndexOf(',');
-      if (strLine.StartsWith("line ") && nEndOfLineDesc > 5)
+      // The line number follows the quoted path: File "path", line N, in <module>
+      string strLineDesc = strLine.Substring(strLine.LastIndexOf('"') + 1).TrimStart(',', ' ');
+      int nEndOfLineDesc = strLineDesc.IndexOf(',');
+      if (strLineDesc.StartsWith("line ") && nEndOfLineDesc > 5)
       {
         int nLen = nEndOfLineDesc - "line ".Length;
-        if (Int32.TryParse(strLine.Substring("line ".Length, nLen).Trim(), out nLineNumber))
+        if (Int32.TryParse(strLineDesc.Substring("line ".Length, nLen).Trim(), out nLineNumber))
         {
           nLineNumber--; // Zero Based for Editor
         }
@@ -1485,6 +1487,7 @@ namespace RhinoDLR_Python
       if (strPath.EndsWith("TempScript.py"))
       {
         docid = g_tempScriptId;
+        ScriptEditor.Model.Documents.SetActiveDoc(docid);
       }
       else
       {
