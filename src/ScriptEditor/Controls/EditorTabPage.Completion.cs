@@ -10,7 +10,7 @@ namespace ScriptEditor.Controls
 {
   /// <summary>
   /// Completion ("IntelliClunk"): typing '.' after a name lists its members, "import " or
-  /// "from " lists the modules. The list sits over the editor below the caret; the user goes on
+  /// "from " lists the modules. The list sits over the text area below the caret; the user goes on
   /// typing to narrow it, picks with Enter or a double-click and closes it with Escape.
   /// </summary>
   partial class EditorTabPage
@@ -91,7 +91,7 @@ namespace ScriptEditor.Controls
         m_completion_list.KeyDown += OnCompletionKeyDown;
         text_area.KeyDown += OnCompletionKeyDown;
         text_area.KeyUp += OnCompletionKeyUp;
-        Controls.Add(m_completion_list);
+        ActiveTextAreaControl.Controls.Add(m_completion_list);
       }
 
       m_completion_offset = ActiveTextAreaControl.Caret.Offset;
@@ -103,11 +103,11 @@ namespace ScriptEditor.Controls
       // Below the caret's line, moved up over the line when there is no room under it.
       int line_height = TextEditorProperties.Font.Height;
       var size = new Size(200, Math.Min(names.Count, 10) * m_completion_list.ItemHeight + 4);
-      var location = PointToClient(text_area.PointToScreen(ActiveTextAreaControl.Caret.ScreenPosition));
+      var location = ActiveTextAreaControl.PointToClient(text_area.PointToScreen(ActiveTextAreaControl.Caret.ScreenPosition));
       location.Y += line_height;
-      if (location.Y + size.Height > ClientSize.Height)
+      if (location.Y + size.Height > ActiveTextAreaControl.ClientSize.Height)
         location.Y = Math.Max(0, location.Y - line_height - size.Height);
-      location.X = Math.Max(0, Math.Min(location.X, ClientSize.Width - size.Width));
+      location.X = Math.Max(0, Math.Min(location.X, ActiveTextAreaControl.ClientSize.Width - size.Width));
       m_completion_list.Bounds = new Rectangle(location, size);
       m_completion_list.Visible = true;
       m_completion_list.BringToFront();
