@@ -32,13 +32,21 @@ namespace RhinoDLR_Python.Controls
       m_tree.HideSelection = false;
       m_tree.AfterSelect += OnAfterSelect;
       Controls.Add(m_tree);
+      // Tools > Options (new search paths) ends with this event.
+      ScriptForm.EditorSettingsChange += (sender, e) => FillTree();
     }
 
     protected override void OnLoad(EventArgs e)
     {
       base.OnLoad(e);
+      FillTree();
+    }
 
-      // package > module > function, in the order ReadLibrary gives them
+    /// <summary>
+    /// package > module > function, in the order ReadLibrary gives them.
+    /// </summary>
+    void FillTree()
+    {
       m_tree.BeginUpdate();
       m_tree.Nodes.Clear();
       foreach (var function in ReadLibrary())
