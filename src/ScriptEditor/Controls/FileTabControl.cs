@@ -18,7 +18,12 @@ namespace ScriptEditor.Controls
 
     public new EditorTabPage SelectedTab
     {
-      get { return base.SelectedTab as EditorTabPage; }
+      get
+      {
+        // While a page is being removed the selected index can still count it.
+        var index = SelectedIndex;
+        return index >= 0 && index < TabPages.Count ? TabPages[index] as EditorTabPage : null;
+      }
     }
 
     public void SetAllPagesReadOnly(bool readOnly)
