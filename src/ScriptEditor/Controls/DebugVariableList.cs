@@ -14,6 +14,9 @@ namespace ScriptEditor.Controls
   /// </summary>
   class DebugVariableList : UserControl
   {
+    // Python's type(): it names a value's type as Python does (int, not Int32).
+    static readonly PythonType g_type = DynamicHelpers.GetPythonTypeFromType(typeof(PythonType));
+
     readonly ColumnBar m_header;
     readonly ListView m_list;
 
@@ -68,7 +71,7 @@ namespace ScriptEditor.Controls
           if (name.StartsWith("__") && name.EndsWith("__"))
             continue;
           string value = PythonOps.Repr(DefaultContext.Default, entry.Value);
-          string type_name = PythonType.Get__name__(DynamicHelpers.GetPythonType(entry.Value));
+          string type_name = PythonType.Get__name__((PythonType)PythonCalls.Call(DefaultContext.Default, g_type, entry.Value));
           m_list.Items.Add(new ListViewItem(new[] { name, value, type_name }));
         }
       }
