@@ -97,6 +97,19 @@ static class Editor
   }
 
   /// <summary>
+  /// An answer for Host.AnswerDialogs to a file dialog (open or save): types the path and
+  /// presses its Open or Save button.
+  /// </summary>
+  public static Action<Form> AnswerFile(string path)
+  {
+    return dialog =>
+    {
+      dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+      dialog.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+    };
+  }
+
+  /// <summary>
   /// A new empty folder for the test's files.
   /// </summary>
   public static string TempFolder()
