@@ -72,7 +72,7 @@ namespace RhinoDLR_Python
       {
         m_editor_font = value;
 
-        EditorSettingsChange(null, EventArgs.Empty);
+        EditorSettingsChange?.Invoke(null, EventArgs.Empty);
 
         var settings = IronPythonPlugIn.thePlugIn.Settings;
         settings.SetString("Editor_FontName", m_editor_font.Name);
@@ -101,7 +101,7 @@ namespace RhinoDLR_Python
         if (value && m_convert_tabs_to_spaces < 2) return;
         if (!value && m_convert_tabs_to_spaces == 2) return;
         m_convert_tabs_to_spaces = value ? 1 : 2;
-        EditorSettingsChange(null, EventArgs.Empty);
+        EditorSettingsChange?.Invoke(null, EventArgs.Empty);
 
         var settings = IronPythonPlugIn.thePlugIn.Settings;
         settings.SetBool("Editor_ConvertTabsToSpaces", value);
