@@ -101,8 +101,8 @@ namespace Rhino.Input.Custom
     }
 
     /// <summary>
-    /// Asks until an answer fits: `Name=Value` picks an option (setting a toggle), a bare option
-    /// name does so where strings are not taken, an empty line is Nothing where accepted (else the
+    /// Asks until an answer fits: `Name=Value` or a bare option name picks an option (setting a
+    /// toggle), an empty line is Nothing where accepted (else the
     /// default), end of input is Cancel.
     /// </summary>
     internal GetResult Ask(bool literal, bool takesStrings)
@@ -148,7 +148,7 @@ namespace Rhino.Input.Custom
         int eq = answer.IndexOf('=');
         string name = eq > 0 ? answer.Substring(0, eq) : answer;
         int index = m_options.FindIndex(o => string.Equals(o.Key, name, StringComparison.OrdinalIgnoreCase));
-        if (index >= 0 && (eq > 0 || !takesStrings))
+        if (index >= 0)
         {
           var toggle = m_options[index].Value;
           if (toggle != null)
