@@ -150,7 +150,7 @@ public class AidsTests : IDisposable
   }
 
   [Fact]
-  public void HelpTopicsOpensOnlineHelpOrTheHelpFileForTheSelectedFunction()
+  public void HelpTopicsAndLinksOpenOnlineHelpOrTheHelpFileForTheSelectedFunction()
   {
     NewPage("");
     Options(new[] { Library() }, ScriptForm.EditorFont, ScriptForm.ConvertTabsToSpaces);
@@ -159,6 +159,7 @@ public class AidsTests : IDisposable
 
     IronPythonPlugIn.thePlugIn.Settings.SetBool("UseOnlineHelpForRhinoScriptSyntax", true);
     Assert.Matches(@"Win32Exception[\s\S]*Process\.Start[\s\S]*LaunchWebpage", Errors(() => Editor.Call("ScriptForm_HelpRequested", Editor.Form, help)));
+    Assert.Contains("LaunchWebpage", Errors(() => Editor.Field<ToolStripMenuItem>("python_help_discourse_menu_item").PerformClick()));
 
     IronPythonPlugIn.thePlugIn.Settings.SetBool("UseOnlineHelpForRhinoScriptSyntax", false);
     Assert.Equal("", Errors(() => Editor.Call("ScriptForm_HelpRequested", Editor.Form, help)));
