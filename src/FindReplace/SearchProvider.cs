@@ -62,20 +62,23 @@ namespace FindReplace
         {
             if (m_window == null || m_window.IsDisposed) {
                 m_panel = new FindReplaceControl(this);
+                // The panel's designed size: its table's fixed rows and columns keep their designed
+                // pixels while the font scales the rest down, so the panel's own size is too small.
                 m_window = new Form {
                     Text = "Find and Replace",
                     FormBorderStyle = FormBorderStyle.SizableToolWindow,
                     ShowInTaskbar = false,
                     StartPosition = FormStartPosition.Manual,
-                    ClientSize = m_panel.Size,
+                    ClientSize = new Size(800, 246),
                 };
                 m_panel.Dock = DockStyle.Fill;
                 m_window.Controls.Add(m_panel);
                 m_window.FormClosing += OnWindowClosing;
                 var owner = m_target.FindForm();
                 m_window.Owner = owner;
+                // At the owner's lower right, where it hides less of the text.
                 if (owner != null) {
-                    m_window.Location = new Point(Math.Max(owner.Left, owner.Right - m_window.Width - 24), owner.Top + 80);
+                    m_window.Location = new Point(Math.Max(owner.Left, owner.Right - m_window.Width - 24), Math.Max(owner.Top, owner.Bottom - m_window.Height - 48));
                 }
             }
             var last = m_lastSettings ?? new SearchSettings("", SearchMode.Text, SearchDirection.Down, false, true, m_replace);
