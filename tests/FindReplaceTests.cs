@@ -15,11 +15,10 @@ public class FindReplaceTests
         return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
     }
 
-    // A new active document with the text; the selection goes from start over length.
+    // The only document, with the text; the selection goes from start over length.
     static IDocument Open(string text, int start = 0, int length = 0)
     {
-        Editor.Open();
-        ScriptEditor.Model.Documents.NewDocument(text, true);
+        Editor.Fresh(text);
         Editor.Select(start, length);
         return Editor.Page.Document;
     }
