@@ -34,7 +34,7 @@ public class FindReplaceTests
         get { return Area.SelectionManager.HasSomethingSelected ? Area.SelectionManager.SelectionCollection[0].Offset + ":" + Area.SelectionManager.SelectedText : "none"; }
     }
 
-    // The label the panel shows ("End", "Absent", or the hit count), after the highlight timer.
+    // The status label the panel shows: "End", "Absent" or the hit count.
     static string Label
     {
         get {
