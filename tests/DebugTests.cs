@@ -110,6 +110,8 @@ public class DebugTests
     Assert.Empty(queue);
     Assert.False(Editor.Page.Document.ReadOnly);
     Assert.Equal(StepResult.NotDebugging, Editor.Form.DebuggingState);
+    // Later runs of other tests go untraced.
+    Editor.Call("OnClearAllBreakpoints");
     return stops;
   }
 
