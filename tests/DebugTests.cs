@@ -163,8 +163,7 @@ public class DebugTests
     Assert.Contains("File \"" + Temp + "\", line 2,", line);
 
     Documents.NewDocument("other", true);
-    var at = OutputPane.GetPositionFromCharIndex(OutputPane.GetFirstCharIndexFromLine(Array.IndexOf(OutputPane.Lines, line)) + 4);
-    Editor.Call("OnTextBoxDoubleClick", OutputPane, new MouseEventArgs(MouseButtons.Left, 2, at.X, at.Y, 0));
+    DoubleClick(line);
     Assert.Equal(untitled.Id, Documents.ActiveDocumentId);
     Assert.Equal(1, Editor.Page.ActiveTextAreaControl.Caret.Line);
   }
