@@ -21,13 +21,9 @@ public class DebugTests
   static readonly string Temp = ScriptDocument.TempScriptPath;
   static string g_dialogs;
 
-  // Until the engine's print output stays UTF-8 when the engine is made while Console.Out is a
-  // StringWriter (Host.Output): each test starts on an engine made outside it.
   public DebugTests()
   {
     Host.Load();
-    RhinoPython.Host.ShutDown();
-    var engine = RhinoPython.Host.Engine;
   }
 
   /// <summary>

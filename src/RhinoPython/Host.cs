@@ -70,10 +70,12 @@ namespace RhinoPython
       {
         if (null == m_engine)
         {
-          m_engine = Python.CreateEngine();
+          // The output is set before the engine starts, as sys.stdout takes its encoding then.
+          var runtime = Python.CreateRuntime();
           var stream = new OutputStream();
-          m_engine.Runtime.IO.SetOutput(stream, new UTF8Encoding(false));
-          m_engine.Runtime.IO.SetErrorOutput(stream, new UTF8Encoding(false));
+          runtime.IO.SetOutput(stream, new UTF8Encoding(false));
+          runtime.IO.SetErrorOutput(stream, new UTF8Encoding(false));
+          m_engine = Python.GetEngine(runtime);
         }
         return m_engine;
       }
