@@ -11,12 +11,9 @@ using Eto.CodeEditor;
 using Rhino;
 using Rhino.Commands;
 using Rhino.PlugIns;
-using Rhino.DocObjects;
-using Rhino.Display;
 
-using ScriptEditor.ObjectModel;
 using ScriptEditor.Model;
-using ScriptEditor.Properties;
+using Ripe.SharpDev.CodeComplete;
 
 namespace RhinoDLR_Python
 {

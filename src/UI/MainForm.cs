@@ -657,7 +657,7 @@ namespace UI
                     // session as finished.
                     m_result = StepResult.NotDebugging;
                     RhinoApp.SendKeystrokes("\n", true);
-                    Debugger.Instance.SetupDebugging(null);
+                    IronPythonPlugIn.thePlugIn.Debugger.SetupDebugging(null, false);
                 }
                 else
                 {
@@ -709,7 +709,7 @@ namespace UI
             var searchPaths = IronPythonPlugIn.thePlugIn.SearchPaths;
             // On text with Unix line endings, splitting on Environment.NewLine under Windows
             // leaves it as a single line.
-            var ed = text?.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries) ?? new[] {""};
+            var ed = text?.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries) ?? new[] {""};
             var line = position;
             var completions = CodeComplete.GetCompletionData(searchPaths, ed, line, vm.FullPathFileName);
             return Task.FromResult(completions?.Select(c => c.Name).ToList() ?? new List<string>());
@@ -729,7 +729,7 @@ namespace UI
             // dropped and the docstring for the name on the change's line is shown in Output.
             if (firstChange.Removed == "()")
             {
-                var ed = (await _editor.GetTextAsync()).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries) ?? new[] {""};
+                var ed = (await _editor.GetTextAsync()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries) ?? new[] {""};
                 if (ed.Length > 0 && ed.Last().EndsWith("()"))
                 {
                     ed[ed.Length - 1] = ed.Last().Remove(ed.Last().Length - 2);
