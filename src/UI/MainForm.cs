@@ -20,6 +20,7 @@ using Font = Eto.Drawing.Font;
 using FontFamily = Eto.Drawing.FontFamily;
 using Point = Eto.Drawing.Point;
 using Size = Eto.Drawing.Size;
+using OpenFileDialog = Eto.Forms.OpenFileDialog;
 using UI.ViewModels;
 
 namespace UI

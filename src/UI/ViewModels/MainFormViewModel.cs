@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using Eto.Forms;
 using IronPython.Hosting;
 using IronPython.Runtime.Exceptions;
-using IronPython.Runtime.Types;
 using Rhino;
 using RhinoDLR_Python;
 
@@ -270,7 +269,9 @@ namespace UI.ViewModels
                 var name = v.Key.ToString();
                 if (name.StartsWith("__"))
                     continue;
-                items.Add(new TreeGridItem(name, RhinoPython.Host.Engine.Operations.Format(v.Value), DynamicHelpers.GetPythonType(v.Value).Name));
+                var operations = RhinoPython.Host.Engine.Operations;
+                var type = operations.GetMember<string>(operations.GetMember(v.Value, "__class__"), "__name__");
+                items.Add(new TreeGridItem(name, operations.Format(v.Value), type));
             }
             return items;
         }
