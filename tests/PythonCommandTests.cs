@@ -172,6 +172,7 @@ public class PythonCommandTests
   [Fact]
   public void TestEditPythonScriptErrorOpensTheExceptionForm()
   {
+    ScriptForm.Instance?.Hide();
     string trace = null;
 
     var dialogs = Host.AnswerDialogs(f =>

@@ -25,8 +25,7 @@ namespace RhinoDLR_Python
           var paths = new string[form.m_search_paths.Items.Count];
           form.m_search_paths.Items.CopyTo(paths, 0);
           IronPythonPlugIn.thePlugIn.SearchPaths = paths;
-          if (!form.m_font.Equals(ScriptForm.EditorFont))
-            ScriptForm.EditorFont = form.m_font;
+          ScriptForm.EditorFont = form.m_font;
           ScriptForm.ConvertTabsToSpaces = form.m_convert_tabs.Checked;
         }
       }
