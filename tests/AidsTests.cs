@@ -121,6 +121,8 @@ public class AidsTests : IDisposable
     Assert.Contains("geo", modules);
     Type("\x1b");
     Assert.Null(CompletionList(page));
+    Type("\rAddLine(");
+    Assert.StartsWith("curve.AddLine(start, end)\n\nAdds a line.", Editor.Field<RichTextBox>("m_richTextBox").Text);
 
     Editor.Call("OnOptionsIntelliClunk");
     try

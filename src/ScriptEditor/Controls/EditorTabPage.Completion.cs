@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using ICSharpCode.TextEditor;
 using Ripe.SharpDev.CodeComplete;
+using RhinoDLR_Python.Controls;
 
 namespace ScriptEditor.Controls
 {
@@ -29,11 +30,21 @@ namespace ScriptEditor.Controls
       if (m_completion_list != null && m_completion_list.Visible)
         return;
 
+      var caret = ActiveTextAreaControl.Caret;
+      var segment = Document.GetLineSegment(caret.Line);
+      if (ch == '(')
+      {
+        // A library function's opening bracket shows its help through the help callback.
+        var word = segment.GetWord(Math.Max(caret.Column - 2, 0)).Word;
+        var function = LibraryBrowserCtrl.ReadLibrary().Find(f => f.Name == word);
+        if (function != null)
+          m_help_callback(function.Help);
+        return;
+      }
+
       if (ch != ' ' && ch != '.')
         return;
 
-      var caret = ActiveTextAreaControl.Caret;
-      var segment = Document.GetLineSegment(caret.Line);
       string lineText = Document.GetText(segment.Offset, segment.Length);
       if (string.IsNullOrWhiteSpace(lineText))
         return;
