@@ -126,6 +126,18 @@ public class EtoTests
 
     Assert.Equal("7\n", Run(vm, "import math\nprint(int(math.sqrt(49)))"));
     Assert.Contains("ZeroDivisionError", Run(vm, "x = 1\nx / 0"));
+
+    // Search paths changed after the first run apply to the next.
+    var saved = IronPythonPlugIn.thePlugIn.SearchPaths;
+    IronPythonPlugIn.thePlugIn.SearchPaths = new[] { "/changed" };
+    try
+    {
+      Assert.Equal("['/changed']\n", Run(vm, "import sys\nprint(sys.path)"));
+    }
+    finally
+    {
+      IronPythonPlugIn.thePlugIn.SearchPaths = saved;
+    }
   }
 
   const string Code = "def f(n):\n    return n * 2\na = f(1)\nb = f(a)\nprint(a + b)\n";

@@ -123,6 +123,12 @@ public class PythonCommandTests
       "Traceback (most recent call last):\n" +
       "  File \"" + path + "\", line 2, in <module>\n" +
       "ZeroDivisionError: Attempted to divide by zero.", dialogs.Replace("\r", "").TrimEnd());
+
+    // A name that is no file goes to the engine, whose error the dialog shows.
+    dialogs = Host.AnswerDialogs(f => f.DialogResult = DialogResult.OK, () => Run("no_such_file.py"));
+
+    Assert.Equal(Result.Success, g_result);
+    Assert.Contains(Path.GetFullPath("no_such_file.py"), dialogs);
   }
 
   [Fact]

@@ -32,7 +32,8 @@ namespace Rhino.Runtime.Code
 
   public class SourceCode : Template
   {
-    public SourceCode(Uri uri) : base(File.ReadAllText(uri.LocalPath), uri)
+    // A file that isn't there holds no text, so it is no Python 3 source.
+    public SourceCode(Uri uri) : base(File.Exists(uri.LocalPath) ? File.ReadAllText(uri.LocalPath) : "", uri)
     {
     }
 

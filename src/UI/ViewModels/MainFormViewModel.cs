@@ -166,10 +166,8 @@ namespace UI.ViewModels
         public void ExecuteScriptText(Action<string> output, Func<int, TreeGridItemCollection, StepResult> onBreak = null)
         {
             if (m_scope == null)
-            {
                 m_scope = new RhinoPython.PythonScriptScope();
-                m_scope.SetSearchPaths(IronPythonPlugIn.thePlugIn.SearchPaths);
-            }
+            m_scope.SetSearchPaths(IronPythonPlugIn.thePlugIn.SearchPaths);
             m_scope.Output = output;
             m_scope.SetupScriptContext(RhinoDoc.ActiveDoc);
 
