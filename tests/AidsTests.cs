@@ -190,7 +190,7 @@ public class AidsTests : IDisposable
     var items = SamplesMenu();
     Action reset = () => ((ToolStripMenuItem)items[items.Count - 1]).PerformClick();
     reset();
-    Assert.Equal(0, items.Count);
+    Assert.Empty(items);
 
     var hello = Path.Combine(IronPythonPlugIn.thePlugIn.SamplesDirectory(), "HelloPython.py");
     var text = File.ReadAllText(hello);
@@ -205,7 +205,7 @@ public class AidsTests : IDisposable
     File.WriteAllText(hello, "# changed\n");
     reset();
     Assert.Equal(text, File.ReadAllText(hello));
-    Assert.Equal(0, items.Count);
+    Assert.Empty(items);
     Assert.NotEmpty(SamplesMenu());
   }
 

@@ -350,10 +350,10 @@ public class EditorEditTests
     Editor.Page.ProcessKeyDown(new KeyEventArgs(Keys.F9));
     Editor.Page.Document.Insert(0, "x\n");
     Assert.Equal(new[] { 5 }, doc.GetBreakPointLines());
-    var marker = Editor.Page.Document.MarkerStrategy.GetMarkers(Editor.Page.Document.GetLineSegment(4).Offset).Single();
+    var marker = Editor.Page.Document.MarkerStrategy.GetMarkers(Editor.Page.Document.GetLineSegment(4).Offset, 1).Single();
     Assert.Equal(System.Drawing.Color.Red, marker.Color);
     Editor.Page.SetActiveBreakPoint(1);
-    Assert.Equal(System.Drawing.Color.Yellow, Editor.Page.Document.MarkerStrategy.GetMarkers(2).Single().Color);
+    Assert.Equal(System.Drawing.Color.Yellow, Editor.Page.Document.MarkerStrategy.GetMarkers(2, 1).Single().Color);
     Editor.Page.SetActiveBreakPoint(-1);
     Editor.Call("OnClearAllBreakpoints");
     Assert.Empty(doc.GetBreakPointLines());

@@ -32,8 +32,8 @@ public class EtoTests
     Host.Load();
     editor = editor ?? (CodeEditor)Activator.CreateInstance(PlugIn.GetType("RhinoDLR_Python.NewPythonCodeEditor"), true);
     editor.Text = text + ch;
-    typeof(CodeEditor).GetMethod("OnCharAdded", BindingFlags.Instance | BindingFlags.NonPublic)
-                      .Invoke(editor, new object[] { new CharAddedEventArgs(ch) });
+    var charAdded = (EventHandler<CharAddedEventArgs>)typeof(CodeEditor).GetField("CharAdded", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+    charAdded(editor, new CharAddedEventArgs(ch));
     return (string[])typeof(CodeEditor).GetField("m_autoCompleteList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
   }
 

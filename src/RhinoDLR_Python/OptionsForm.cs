@@ -6,8 +6,8 @@ namespace RhinoDLR_Python
 {
   /// <summary>
   /// The options dialog (the editor's Tools > Options and "options" at the interactive prompt):
-  /// the search paths, the editor font and tabs-to-spaces. OK stores them (the font only when
-  /// another was chosen); Cancel drops them.
+  /// the search paths, the editor font and tabs-to-spaces. OK stores and applies them all, the
+  /// font too; Cancel drops them.
   /// </summary>
   class OptionsForm : Form
   {

@@ -30,11 +30,6 @@ namespace ICSharpCode.TextEditor
     public ITextEditorProperties TextEditorProperties
     {
       get { return m_document.TextEditorProperties; }
-      set
-      {
-        m_document.TextEditorProperties = value;
-        Invalidate(true);
-      }
     }
 
     public bool IsReadOnly
@@ -130,6 +125,5 @@ namespace ICSharpCode.TextEditor
     public TextArea TextArea { get; private set; }
     public Caret Caret { get { return TextArea.Caret; } }
     public SelectionManager SelectionManager { get { return TextArea.SelectionManager; } }
-    public IDocument Document { get { return TextArea.Document; } }
   }
 }

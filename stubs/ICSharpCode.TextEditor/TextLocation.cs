@@ -10,9 +10,9 @@ namespace ICSharpCode.TextEditor
     }
 
     /// <summary>The column, 0-based.</summary>
-    public int X { get; set; }
+    public int X { get; }
     /// <summary>The line, 0-based.</summary>
-    public int Y { get; set; }
+    public int Y { get; }
     public int Column { get { return X; } }
     public int Line { get { return Y; } }
   }

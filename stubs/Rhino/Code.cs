@@ -107,7 +107,6 @@ namespace Rhino.Runtime.Code.Execution
 {
   public enum ResetStreamPolicy
   {
-    None,
     // Each run starts on fresh output streams (here: a new python3 process).
     BeforeRun
   }

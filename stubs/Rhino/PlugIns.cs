@@ -11,9 +11,7 @@ namespace Rhino.PlugIns
 {
   public enum LoadReturnCode
   {
-    Success,
-    ErrorShowDialog,
-    ErrorNoDialog
+    Success
   }
 
   public abstract class PlugIn
@@ -97,11 +95,6 @@ namespace Rhino
     public bool TryGetString(string key, out string value)
     {
       return m_values.TryGetValue(key, out value);
-    }
-
-    public string GetString(string key, string defaultValue)
-    {
-      return TryGetString(key, out var value) ? value : defaultValue;
     }
 
     public void SetString(string key, string value)

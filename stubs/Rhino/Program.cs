@@ -58,13 +58,7 @@ namespace Rhino
         plugin = (PlugIn)Activator.CreateInstance(plugin_type, true);
       g_loaded[assembly] = plugin;
       string message = "";
-      var rc = plugin?.Load(ref message) ?? LoadReturnCode.Success;
-      if (rc != LoadReturnCode.Success)
-      {
-        if (rc == LoadReturnCode.ErrorShowDialog)
-          RhinoApp.WriteLine($"Unable to load {assembly.GetName().Name}: {message}");
-        return plugin;
-      }
+      plugin?.Load(ref message);
       foreach (var type in types.Where(t => t.IsSubclassOf(typeof(Command))))
       {
         var command = (Command)Activator.CreateInstance(type, true);

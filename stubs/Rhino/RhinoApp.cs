@@ -23,11 +23,6 @@ namespace Rhino
       Console.WriteLine(message);
     }
 
-    public static void WriteLine()
-    {
-      Console.WriteLine();
-    }
-
     // Licence check: this host's licence never allows saving.
     public static bool CanSave => false;
 

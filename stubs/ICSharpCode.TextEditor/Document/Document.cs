@@ -11,7 +11,7 @@ namespace ICSharpCode.TextEditor.Document
     string TextContent { get; set; }
     int TextLength { get; }
     int TotalNumberOfLines { get; }
-    ITextEditorProperties TextEditorProperties { get; set; }
+    ITextEditorProperties TextEditorProperties { get; }
     UndoStack UndoStack { get; }
     FoldingManager FoldingManager { get; }
     MarkerStrategy MarkerStrategy { get; }
@@ -30,15 +30,13 @@ namespace ICSharpCode.TextEditor.Document
   /// <summary>A change: at Offset, Length characters were replaced by Text.</summary>
   public class DocumentEventArgs : EventArgs
   {
-    public DocumentEventArgs(IDocument document, int offset, int length, string text)
+    public DocumentEventArgs(int offset, int length, string text)
     {
-      Document = document;
       Offset = offset;
       Length = length;
       Text = text;
     }
 
-    public IDocument Document { get; private set; }
     public int Offset { get; private set; }
     public int Length { get; private set; }
     public string Text { get; private set; }
@@ -127,7 +125,7 @@ namespace ICSharpCode.TextEditor.Document
 
     public int TextLength { get { return m_text.Length; } }
     public int TotalNumberOfLines { get { return m_line_starts.Count; } }
-    public ITextEditorProperties TextEditorProperties { get; set; }
+    public ITextEditorProperties TextEditorProperties { get; }
     public UndoStack UndoStack { get; private set; }
     public FoldingManager FoldingManager { get; private set; }
     public MarkerStrategy MarkerStrategy { get; private set; }
@@ -194,7 +192,7 @@ namespace ICSharpCode.TextEditor.Document
       if (record)
         UndoStack.Record(offset, removed, text, typed);
       FoldingManager.UpdateFoldings(null, null);
-      DocumentChanged?.Invoke(this, new DocumentEventArgs(this, offset, length, text));
+      DocumentChanged?.Invoke(this, new DocumentEventArgs(offset, length, text));
       return text;
     }
 

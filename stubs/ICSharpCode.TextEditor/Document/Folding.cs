@@ -10,12 +10,10 @@ namespace ICSharpCode.TextEditor.Document
     internal FoldMarker(int startLine, int endLine, bool isFolded)
     {
       StartLine = startLine;
-      EndLine = endLine;
       IsFolded = isFolded;
     }
 
     public int StartLine { get; private set; }
-    public int EndLine { get; private set; }
     public bool IsFolded { get; set; }
   }
 

@@ -18,13 +18,11 @@ namespace ICSharpCode.TextEditor.Document
     {
       Offset = offset;
       Length = length;
-      TextMarkerType = textMarkerType;
       Color = color;
     }
 
     public int Offset { get; set; }
     public int Length { get; set; }
-    public TextMarkerType TextMarkerType { get; set; }
     public Color Color { get; set; }
     public object Tag { get; set; }
   }
@@ -52,12 +50,6 @@ namespace ICSharpCode.TextEditor.Document
     {
       m_markers.RemoveAll(match);
       Changed?.Invoke(this, EventArgs.Empty);
-    }
-
-    /// <summary>The markers that cover the offset.</summary>
-    public List<TextMarker> GetMarkers(int offset)
-    {
-      return m_markers.FindAll(m => m.Offset <= offset && offset < m.Offset + m.Length);
     }
 
     /// <summary>The markers that overlap the range.</summary>

@@ -6,8 +6,7 @@ namespace ICSharpCode.TextEditor.Document
 {
   public interface ISelection
   {
-    /// <summary>Setting it selects from it to EndPosition.</summary>
-    TextLocation StartPosition { get; set; }
+    TextLocation StartPosition { get; }
     /// <summary>Setting it selects from StartPosition to it.</summary>
     TextLocation EndPosition { get; set; }
     int Offset { get; }
@@ -69,11 +68,6 @@ namespace ICSharpCode.TextEditor.Document
     public TextLocation StartPosition
     {
       get { return m_start; }
-      set
-      {
-        m_start = value;
-        m_area.SelectionManager.SetSelection(m_start, m_end);
-      }
     }
 
     public TextLocation EndPosition

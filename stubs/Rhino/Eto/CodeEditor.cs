@@ -100,11 +100,6 @@ namespace Eto.CodeEditor
             AutoCompleteActive = false;
         }
 
-        protected virtual void OnCharAdded(CharAddedEventArgs e)
-        {
-            CharAdded?.Invoke(this, e);
-        }
-
         /// <summary>
         /// In a window the editor is a text area: what is typed there lands in the text and
         /// raises CharAdded once it is in.
@@ -122,7 +117,7 @@ namespace Eto.CodeEditor
                     Application.Instance.AsyncInvoke(() =>
                     {
                         foreach (var ch in e.Text)
-                            editor.OnCharAdded(new CharAddedEventArgs(ch));
+                            editor.CharAdded?.Invoke(editor, new CharAddedEventArgs(ch));
                     });
                 editor.m_view = view;
             }
