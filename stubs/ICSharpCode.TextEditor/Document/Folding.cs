@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace ICSharpCode.TextEditor.Document
 {
-  /// <summary>A foldable block, lines StartLine..EndLine (0-based). The view keeps the fold state
+  /// <summary>A foldable block that starts on line StartLine (0-based). The view keeps the fold state
   /// only: folded lines stay shown.</summary>
   public class FoldMarker
   {
-    internal FoldMarker(int startLine, int endLine, bool isFolded)
+    internal FoldMarker(int startLine, bool isFolded)
     {
       StartLine = startLine;
       IsFolded = isFolded;
@@ -53,7 +53,7 @@ namespace ICSharpCode.TextEditor.Document
           end = j;
         }
         if (end > i)
-          markers.Add(new FoldMarker(i, end, folded.Contains(i)));
+          markers.Add(new FoldMarker(i, folded.Contains(i)));
         i = end;
       }
       FoldMarker = markers;
