@@ -133,6 +133,7 @@ namespace ScriptEditor.Controls
             e.Graphics.DrawLine(this.LightPen, m_Columns[i].Block.Right + 1, m_Columns[i].Block.Top, m_Columns[i].Block.Right + 1, m_Columns[i].Block.Bottom);
           }
         }
+        format.Dispose();
       }
       e.Graphics.DrawLine(this.DarkPen, 0, this.Height - 1, this.Width, this.Height - 1);
     }
@@ -147,7 +148,7 @@ namespace ScriptEditor.Controls
     /// </summary>
     private int GetColumnEdgeIndex(int mouseX)
     {
-      for (int i = 0; i < m_Columns.Length; i++)
+      for (int i = 0; i < this.ColumnCount; i++)
       {
         if (Math.Abs(m_Columns[i].Block.Left - mouseX) < 10)
         {
@@ -214,6 +215,11 @@ namespace ScriptEditor.Controls
     {
       if (disposing && (components != null))
         components.Dispose();
+      if (disposing)
+      {
+        m_dark_pen?.Dispose();
+        m_light_pen?.Dispose();
+      }
       base.Dispose(disposing);
     }
 
