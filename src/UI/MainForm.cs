@@ -262,13 +262,14 @@ namespace UI
                 var newMenu = MakeCommand("New...", (s, e) =>
                 {
                     // A non-empty buffer that is modified or never saved goes through Save before
-                    // being replaced; a cancelled save dialog still lets the replacement go ahead.
+                    // being replaced; a cancelled save dialog keeps it.
                     if (vm.BufferIsNotEmpty)
                     {
                         if (vm.Modified ||
                             vm.HasNeverBeenSaved)
                         {
                             saveCmd.Execute();
+                            if (vm.HasNeverBeenSaved) return;
                         }
                     }
 
@@ -282,6 +283,7 @@ namespace UI
                             vm.HasNeverBeenSaved)
                         {
                             saveCmd.Execute();
+                            if (vm.HasNeverBeenSaved) return;
                         }
                     }
 
@@ -306,11 +308,11 @@ namespace UI
                         vm.Save();
                     }
                 }, Application.Instance.CommonModifier | Keys.S);
-                // This handler is async, so setting e.Cancel after the first await may come too
-                // late for the close to be stopped.
-                Closing += async (s, e) =>
+                // The text is read with the message loop pumped, so e.Cancel is set before the
+                // close goes on.
+                Closing += (s, e) =>
                 {
-                    string cnts = await _editor.GetTextAsync();
+                    string cnts = _editor.GetTextAsync().RunWithMessageLoop();
                     // An untitled buffer holding only whitespace is dropped with no prompt.
                     if (vm.HasNeverBeenSaved && string.IsNullOrWhiteSpace(cnts))
                     {
@@ -637,7 +639,7 @@ namespace UI
                               }
                           };
             }
-            // Attached after the menu's async Closing handler, so both run on every close.
+            // Attached after the menu's Closing handler, so both run on every close.
             this.Closing += MainForm_Closing;
         }
         
@@ -741,10 +743,11 @@ namespace UI
                 if (msg != null)
                 {
                     // Only docstring lines starting with "|" are kept, with that marker and
-                    // leading spaces removed; Aggregate throws if no line matches.
+                    // leading spaces removed; if no line matches, Output is emptied.
                     var m = msg.Split('\n')
                                .Where(ln => ln.TrimStart().StartsWith("|", StringComparison.Ordinal))
                                .Select(ln => ln.TrimStart().TrimStart('|'))
+                               .DefaultIfEmpty("")
                                .Aggregate((a, b) => a + "\n" + b);
                     _outBox.Text = m;
                     _outBox.Invalidate();
