@@ -190,6 +190,22 @@ public class DebugTests
 
     Assert.Equal(new[] { "4", "5", "2", "6" }, stops.Select(s => s.Substring(0, 1)));
     Assert.Equal("12\n", OutputPane.Text);
+
+    // Out of a function that still calls another before it returns: on to its caller's next line.
+    Editor.Fresh("def g(a):\n    return a\ndef f(a):\n    b = g(a)\n    return b * 2\nx = f(3)\nprint(x)\n");
+    stops = Debug(new[] { 4 }, "StepOut", "Continue");
+    Assert.Equal(new[] { "4", "7" }, stops.Select(s => s.Substring(0, 1)));
+  }
+
+  [Fact]
+  public void VariablesHeaderTakesTheMouseBeforeItHasColumns()
+  {
+    using (var header = new ColumnBar())
+    {
+      typeof(Control).GetMethod("OnMouseDown", Any).Invoke(header, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+      typeof(Control).GetMethod("OnMouseMove", Any).Invoke(header, new object[] { new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0) });
+      Assert.Equal(Cursors.Default, header.Cursor);
+    }
   }
 
   [Fact]

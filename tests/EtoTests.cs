@@ -162,6 +162,16 @@ public class EtoTests
     Assert.Equal(new[] { "2:n", "4:f,a", "5:f,a,b" }, stops);
     Assert.Equal("6\n", output);
     Assert.Equal("6\n", Run(vm, Code));
+
+    // Out of a function that still calls another before it returns: on to its caller's next line.
+    Set(vm, "GetBreakpoints", new Func<List<int>>(() => new List<int> { 4 }));
+    var lines = new List<int>();
+    Run(vm, "def g(a):\n    return a\ndef f(a):\n    b = g(a)\n    return b * 2\nx = f(3)\nprint(x)\n", (line, variables) =>
+    {
+      lines.Add(line);
+      return lines.Count == 1 ? StepResult.StepOut : StepResult.Continue;
+    });
+    Assert.Equal(new[] { 4, 7 }, lines);
   }
 
   [Fact]

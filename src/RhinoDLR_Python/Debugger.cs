@@ -146,9 +146,10 @@ namespace RhinoDLR_Python
         if (result == "return")
         {
           m_calldepth--;
-          // Any return while stepping out switches to step-in. Because depth starts at 1, the next
-          // line at depth zero is in the caller.
-          m_result = StepResult.StepIn;
+          // Leaving the frame the step began in switches to step-in. Depth starts at 1, so returns
+          // of the calls it still makes leave it above zero, and the next line is in the caller.
+          if (m_calldepth < 1)
+            m_result = StepResult.StepIn;
         }
       }
 

@@ -153,8 +153,8 @@ namespace RhinoDLR_Python
 
     Result RunInteractive(RhinoDoc doc)
     {
-      // Adds a handler on every interactive run, so running the command more than once adds the
-      // same handler more than once.
+      // Removed first, so running the command more than once leaves one handler.
+      RhinoApp.Closing -= OnAppClosing;
       RhinoApp.Closing += OnAppClosing;
       RhinoPython.Host.SetupScriptContext(doc, this, null, 1);
       ShowEditor();

@@ -136,7 +136,7 @@ namespace RhinoDLR_Python
           m_codeToExecute = m_codeToExecute.Trim();
         }
 
-        if (m_codeToExecute.StartsWith("\"") && m_codeToExecute.EndsWith("\""))
+        if (m_codeToExecute.Length > 1 && m_codeToExecute.StartsWith("\"") && m_codeToExecute.EndsWith("\""))
         {
           m_codeToExecute = m_codeToExecute.Substring(1, m_codeToExecute.Length - 2);
           m_codeToExecute = m_codeToExecute.Trim();

@@ -662,17 +662,18 @@ namespace RhinoDLR_Python
 
         try
         {
-          var tmp_file = System.IO.File.CreateText(script_file_path);
-          tmp_file.Write(source_code);
-          // When the source defines a command, a RunCommand(True) call is appended so the temp
-          // file calls it after defining it. Documents that have a path run as saved, without this
-          // line.
-          if (script_specifies_command)
+          using (var tmp_file = System.IO.File.CreateText(script_file_path))
           {
-            tmp_file.WriteLine();
-            tmp_file.WriteLine("RunCommand(True)");
+            tmp_file.Write(source_code);
+            // When the source defines a command, a RunCommand(True) call is appended so the temp
+            // file calls it after defining it. Documents that have a path run as saved, without
+            // this line.
+            if (script_specifies_command)
+            {
+              tmp_file.WriteLine();
+              tmp_file.WriteLine("RunCommand(True)");
+            }
           }
-          tmp_file.Close();
         }
         catch (Exception)
         {

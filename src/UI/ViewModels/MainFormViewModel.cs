@@ -236,11 +236,8 @@ namespace UI.ViewModels
                 do_break = result == "line" && 0 == m_calldepth;
                 if (result == "call")
                     m_calldepth++;
-                if (result == "return")
-                {
-                    m_calldepth--;
+                if (result == "return" && --m_calldepth < 1)
                     m_result = StepResult.StepIn;
-                }
             }
 
             if (do_break)
