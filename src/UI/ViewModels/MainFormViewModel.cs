@@ -221,18 +221,11 @@ namespace UI.ViewModels
             {
                 do_break = result == "line";
             }
-            else if (StepResult.StepOver == m_result)
+            else if (StepResult.StepOver == m_result || StepResult.StepOut == m_result)
             {
                 // Lines of the calls made from the stepped line are skipped; leaving the frame
-                // the step began in breaks on the caller's next line.
-                do_break = result == "line" && 0 == m_calldepth;
-                if (result == "call")
-                    m_calldepth++;
-                if (result == "return" && --m_calldepth < 1)
-                    m_result = StepResult.StepIn;
-            }
-            else if (StepResult.StepOut == m_result)
-            {
+                // the step began in breaks on the caller's next line. Step out starts one level
+                // in, so it runs on until that frame's own return.
                 do_break = result == "line" && 0 == m_calldepth;
                 if (result == "call")
                     m_calldepth++;
