@@ -22,7 +22,7 @@ namespace RhinoDLR_Python
 
     internal Debugger Debugger { get; } = new Debugger();
 
-    public bool LoalizeWinForms
+    public bool LocalizeWinForms
     {
       get { return true; }
     }

@@ -198,7 +198,7 @@ namespace RhinoDLR_Python
       KeyDown  += ScriptForm_KeyDown;
       EditorSettingsChange += ScriptForm_EditorSettingsChange;
 
-      RhinoWindows.Forms.FormUtilities.InitializeForm(this, IronPythonPlugIn.thePlugIn.LoalizeWinForms);
+      RhinoWindows.Forms.FormUtilities.InitializeForm(this, IronPythonPlugIn.thePlugIn.LocalizeWinForms);
     }
 
     #endregion

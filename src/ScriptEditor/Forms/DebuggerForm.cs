@@ -86,7 +86,7 @@ namespace ScriptEditor.Forms
     public DebuggerForm()
     {
       InitializeComponent();
-      FormUtilities.InitializeForm(this, IronPythonPlugIn.thePlugIn.LoalizeWinForms);
+      FormUtilities.InitializeForm(this, IronPythonPlugIn.thePlugIn.LocalizeWinForms);
     }
     private void LoadSource(string path, int line)
     {
