@@ -149,18 +149,18 @@ namespace RhinoDLR_Python
       // The XOR has its sign bit set when an odd number of the three inputs are negative, which is
       // the sign of the result. MulDiv(-7, 3, 2) gives -((21 + 1) / 2) = -11.
       int sign = number ^ numerator ^ denominator;
-      long num = Math.Abs(number);
-      long num2 = Math.Abs(numerator);
-      long num3 = Math.Abs(denominator);
+      long abs_number = Math.Abs(number);
+      long abs_numerator = Math.Abs(numerator);
+      long abs_denominator = Math.Abs(denominator);
       // Rounds to nearest instead of truncating: MulDiv(96, 150, 100) is (14400 + 50) / 100 = 144.
       // Working in long keeps the product of two ints from overflowing.
-      long num4 = (num * num2 + num3 / 2L) / num3;
-      if (num4 > 2147483647L)
+      long result = (abs_number * abs_numerator + abs_denominator / 2L) / abs_denominator;
+      if (result > int.MaxValue)
       {
         return -1;
       }
 
-      return (int)((sign < 0) ? (-num4) : num4);
+      return (int)((sign < 0) ? (-result) : result);
     }
 
     private bool m_bWriteToRhinoApp = true;
