@@ -688,15 +688,15 @@ namespace UI
         }
         private string GetNewFileName(string title = "Save Python file as")
         {
-            var ofd = new SaveFileDialog
+            var sfd = new SaveFileDialog
             {
                 Title = title,
             };
-            ofd.Filters.Add(new FileFilter("Python files (*.py)", "*.py"));
-            ofd.Filters.Add(new FileFilter("All files (*.*)", "*.*"));
-            if (ofd.ShowDialog(null) == DialogResult.Ok)
+            sfd.Filters.Add(new FileFilter("Python files (*.py)", "*.py"));
+            sfd.Filters.Add(new FileFilter("All files (*.*)", "*.*"));
+            if (sfd.ShowDialog(null) == DialogResult.Ok)
             {
-                return ofd.FileName;
+                return sfd.FileName;
             }
 
             return "";
@@ -712,9 +712,9 @@ namespace UI
             var searchPaths = IronPythonPlugIn.thePlugIn.SearchPaths;
             // On text with Unix line endings, splitting on Environment.NewLine under Windows
             // leaves it as a single line.
-            var ed = text?.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries) ?? new[] {""};
+            var lines = text?.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries) ?? new[] {""};
             var line = position;
-            var completions = CodeComplete.GetCompletionData(searchPaths, ed, line, vm.FullPathFileName);
+            var completions = CodeComplete.GetCompletionData(searchPaths, lines, line, vm.FullPathFileName);
             return Task.FromResult(completions?.Select(c => c.Name).ToList() ?? new List<string>());
         }
 
@@ -732,14 +732,14 @@ namespace UI
             // dropped and the docstring for the name on the change's line is shown in Output.
             if (firstChange.Removed == "()")
             {
-                var ed = (await _editor.GetTextAsync()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries) ?? new[] {""};
-                if (ed.Length > 0 && ed.Last().EndsWith("()"))
+                var lines = (await _editor.GetTextAsync()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries) ?? new[] {""};
+                if (lines.Length > 0 && lines.Last().EndsWith("()"))
                 {
-                    ed[ed.Length - 1] = ed.Last().Remove(ed.Last().Length - 2);
+                    lines[lines.Length - 1] = lines.Last().Remove(lines.Last().Length - 2);
                 }
                 var searchPaths = IronPythonPlugIn.thePlugIn.SearchPaths;
                 var line = firstChange.LineNumber;
-                var msg = CodeComplete.GetDocString(searchPaths, ed, line);
+                var msg = CodeComplete.GetDocString(searchPaths, lines, line);
                 if (msg != null)
                 {
                     // Only docstring lines starting with "|" are kept, with that marker and
@@ -775,12 +775,12 @@ namespace UI
 
             var go = new GetOption();
             go.SetCommandPrompt("python debug");
-            var i0 = go.AddOption("Continue");
-            var i1 = go.AddOption("StepInto");
-            var i2 = go.AddOption("StepOver");
-            var i3 = go.AddOption("StepOut");
-            var i4 = go.AddOption("RunToEnd");
-            var i5 = go.AddOption("Stop");
+            var continueIndex = go.AddOption("Continue");
+            var stepIntoIndex = go.AddOption("StepInto");
+            var stepOverIndex = go.AddOption("StepOver");
+            var stepOutIndex = go.AddOption("StepOut");
+            var runToEndIndex = go.AddOption("RunToEnd");
+            var stopIndex = go.AddOption("Stop");
             // Accepting an empty reply lets the synthetic Enter from the toolbar or the close
             // handler end the prompt without picking an option.
             go.AcceptNothing(true);
@@ -792,12 +792,12 @@ namespace UI
             if (getRc == GetResult.Option)
             {
                 var i = go.OptionIndex();
-                if (i0 == i) m_result = StepResult.Continue;
-                else if (i1 == i) m_result = StepResult.StepIn;
-                else if (i2 == i) m_result = StepResult.StepOver;
-                else if (i3 == i) m_result = StepResult.StepOut;
-                else if (i4 == i) m_result = StepResult.RunToEnd;
-                else if (i5 == i) m_result = StepResult.Break;
+                if (continueIndex == i) m_result = StepResult.Continue;
+                else if (stepIntoIndex == i) m_result = StepResult.StepIn;
+                else if (stepOverIndex == i) m_result = StepResult.StepOver;
+                else if (stepOutIndex == i) m_result = StepResult.StepOut;
+                else if (runToEndIndex == i) m_result = StepResult.RunToEnd;
+                else if (stopIndex == i) m_result = StepResult.Break;
             }
             go.Dispose();
             // Only a Break result leaves the step commands enabled; any step or continue disables
