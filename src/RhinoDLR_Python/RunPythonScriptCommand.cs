@@ -206,8 +206,8 @@ namespace RhinoDLR_Python
           if (RunPython3(new SourceCode(uri), out var result, reset_engine))
             return result;
         }
-        else if (RunPython3(new SourceCode(m_codeToExecute), out var result2, reset_engine))
-          return result2;
+        else if (RunPython3(new SourceCode(m_codeToExecute), out var result, reset_engine))
+          return result;
 
         try
         {

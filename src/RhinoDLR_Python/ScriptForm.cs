@@ -338,7 +338,7 @@ namespace RhinoDLR_Python
           // one made active. With 5 records and the default of 3, it opens 2, 1, then 0.
           for (int i = (mru_list.Count < max_docs) ? mru_list.Count - 1 : max_docs - 1; i >= 0; i--)
           {
-            ScriptEditor.Model.Documents.OpenDocument(mru_list[i].FullName, (i == 0) ? true : false);
+            ScriptEditor.Model.Documents.OpenDocument(mru_list[i].FullName, i == 0);
           }
         }
         else
@@ -360,9 +360,7 @@ namespace RhinoDLR_Python
       if (!DesignMode)
       {
         // The large icon on the Windows desktop is too big, so we pick the small icon instead.
-        var icon_image = SystemInformation.SmallIconSize.Width;
-        var icon = Rhino.UI.DrawingUtilities.LoadIconWithScaleDown("RhinoDLR_Python.Resources.Python.ico", icon_image);
-        Icon = icon;
+        Icon = Rhino.UI.DrawingUtilities.LoadIconWithScaleDown("RhinoDLR_Python.Resources.Python.ico", SystemInformation.SmallIconSize.Width);
       }
    }
 

@@ -19,7 +19,7 @@ namespace UI
                 throw new TaskCanceledException();
 
             if (task.IsFaulted)
-                throw new InvalidOperationException("Task failed", (Exception)task.Exception);
+                throw new InvalidOperationException("Task failed", task.Exception);
 
             return task.Result;
         }

@@ -28,7 +28,7 @@ namespace ScriptEditor.GUI
     {
       // E.g. total 200 and part 50 gives 0.25, so Width reads 25. A total of 0 gives infinity or
       // NaN rather than throwing.
-      m_Part = (double)part / (double)total;
+      m_Part = (double)part / total;
     }
     public double Width
     {
