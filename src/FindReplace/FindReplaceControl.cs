@@ -343,7 +343,7 @@ namespace FindReplace {
         private void findText_KeyDown(object sender, KeyEventArgs e)
         {
             // Enter key -> Find button, unless multiline input is active
-            if (e.KeyValue == 13 && !this.multiline.Checked) {
+            if (e.KeyCode == Keys.Enter && !this.multiline.Checked) {
                 findButton.PerformClick();
                 e.Handled = true;
                 e.SuppressKeyPress = true;

@@ -928,8 +928,8 @@ namespace RhinoDLR_Python
       EditorTabPage editor = m_script_tab_control.SelectedTab;
       if (editor != null)
       {
-        // LButton (1) | Back (8) is 9, the value of Keys.Tab, so this sends Shift+Tab to unindent.
-        editor.ActiveTextAreaControl.TextArea.ExecuteDialogKey(Keys.LButton | Keys.Back | Keys.Shift);
+        // Shift+Tab unindents.
+        editor.ActiveTextAreaControl.TextArea.ExecuteDialogKey(Keys.Tab | Keys.Shift);
       }
     }
 
