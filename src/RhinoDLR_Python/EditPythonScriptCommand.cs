@@ -184,8 +184,8 @@ namespace RhinoDLR_Python
       {
         m_RunScriptForm.WindowState = FormWindowState.Normal;
       }
-      System.Drawing.Rectangle screen_bounds = m_RunScriptForm.Bounds;
-      System.Drawing.Rectangle intersection = System.Drawing.Rectangle.Intersect(System.Windows.Forms.Screen.GetBounds(screen_bounds), screen_bounds);
+      System.Drawing.Rectangle window_bounds = m_RunScriptForm.Bounds;
+      System.Drawing.Rectangle intersection = System.Drawing.Rectangle.Intersect(System.Windows.Forms.Screen.GetBounds(window_bounds), window_bounds);
       // If less than 20 by 20 pixels of the window overlaps its screen, it is moved to (100,100)
       // so the user can reach it.
       if (intersection.IsEmpty || intersection.Width < 20 || intersection.Height < 20)

@@ -1771,10 +1771,10 @@ namespace RhinoDLR_Python
       m_listCallStack.Items.Clear();
       // Walks from the current frame outward through f_back, so the innermost frame is listed
       // first.
-      for (var index = frame; index != null; index = index.f_back)
+      for (var stack_frame = frame; stack_frame != null; stack_frame = stack_frame.f_back)
       {
-        var path = index.f_code.co_filename;
-        var line = (int)index.f_lineno;
+        var path = stack_frame.f_code.co_filename;
+        var line = (int)stack_frame.f_lineno;
         m_listCallStack.Items.Add(new CallstackItem(path, line));
       }
       bool bEchoPromptsToHistoryWindow = Rhino.ApplicationSettings.AppearanceSettings.EchoPromptsToHistoryWindow;
