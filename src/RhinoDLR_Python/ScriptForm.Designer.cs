@@ -448,7 +448,7 @@ namespace RhinoDLR_Python
       // 
       this.useIntelliClunkToolStripMenuItem.Name = "useIntelliClunkToolStripMenuItem";
       resources.ApplyResources(this.useIntelliClunkToolStripMenuItem, "useIntelliClunkToolStripMenuItem");
-      this.useIntelliClunkToolStripMenuItem.CheckedChanged += new System.EventHandler(this.OnIntelliclunkCheckChanged);
+      this.useIntelliClunkToolStripMenuItem.CheckedChanged += new System.EventHandler(this.OnIntelliClunkCheckChanged);
       this.useIntelliClunkToolStripMenuItem.Click += new System.EventHandler(this.OnOptionsIntelliClunk);
       // 
       // m_mnuResetScriptEngine

@@ -1592,7 +1592,7 @@ namespace RhinoDLR_Python
       Utility.MRUFileServer.ClearAllMruRecords();
     }
 
-    private void OnIntelliclunkCheckChanged(object sender, EventArgs e)
+    private void OnIntelliClunkCheckChanged(object sender, EventArgs e)
     {
       Intellisense.Enabled = this.useIntelliClunkToolStripMenuItem.Checked;
     }
