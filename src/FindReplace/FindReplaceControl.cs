@@ -48,7 +48,7 @@ namespace FindReplace {
             FormUtilities.InitializeUserControl(this);
         }
 
-        #region Respond to state-socketted events
+        #region Respond to the search state's events
         /// <summary>
         /// A bad regex shows as a tinted box and an error icon on the Find button instead of an
         /// exception. SetHitCount clears both on a later success.
@@ -75,9 +75,9 @@ namespace FindReplace {
             m_state.RaiseSearchPerformed(count);
         }
 
-        internal void HideShowInform(SearchJourney movements, int found)
+        internal void HideShowInform(SearchJourney journey, int found)
         {
-            switch (movements) {
+            switch (journey) {
                 case SearchJourney.ConcludedAndIsReset: {
                     this.endLabel.Show();
                     this.notFoundLabel.Hide();
